@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class RandomSound : MonoBehaviour {
+	public AudioSource snd;
+	public AudioClip[] sounds;
+	// Use this for initialization
+	void Start () {
+	
+		StartCoroutine("Play");
+	
+	}
+	
+	/// <summary>
+	/// Picks one clip at random and plays it once after one second; an empty sounds array makes the
+	/// index lookup throw.
+	/// </summary>
+	IEnumerator Play(){
+		
+		int l = sounds.Length;
+		int r = UnityEngine.Random.Range(0,l);
+		
+		snd.clip = sounds[r];
+		
+		yield return new WaitForSeconds(1.0f);
+		snd.Play();
+		
+	}
+	
+
+}
