@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MaterialChanger : MonoBehaviour {
+	// The ragdoll wears the material of the bot that died.
+	public void ChandeMaterial (Material material) {
+		GetComponentInChildren<SkinnedMeshRenderer>().material=material;
+	}
+}
