@@ -87,8 +87,8 @@ public class BotController : MonoBehaviour {
 					if(UnityEngine.Random.Range(0,300)<1) {
 						UnityEngine.Object.Instantiate(Resources.Load("walkingbos"),transform.position,Quaternion.Euler(Vector3.zero));
 					}
-					// Boss gait: below 100 it plays death once and stops, then crawls at 0.5; 101
-					// to 499 walks at 1; anything else, including exactly 100 or 500, runs at 2.5.
+					// Boss gait: below 100 it plays death once and stops, then crawls at 0.5; 100
+					// to 499 walks at 1; from 500 it runs at 2.5.
 					if(transform.GetComponent<Player>().health<100){
 						if(dieAnim){
 							agent.speed=0.5f;
@@ -101,7 +101,7 @@ public class BotController : MonoBehaviour {
 						}
 
 					}
-					else if(transform.GetComponent<Player>().health<500&& transform.GetComponent<Player>().health>100){
+					else if(transform.GetComponent<Player>().health<500&& transform.GetComponent<Player>().health>=100){
 						animator.Play("walk");
 						agent.speed=1;
 					}
@@ -224,6 +224,11 @@ public class BotController : MonoBehaviour {
 	
 
 	public void Resume () {
+		if(isActive) {
+			agent.Resume();
+		}else {
+			agent.Stop();
+		}
 	}
 
 	public bool isBos;

@@ -5,6 +5,7 @@ public class BreakableRigidbody : MonoBehaviour {
 
 	void OnCollisionEnter (Collision coll) {
 		if(coll.relativeVelocity.magnitude>1) {  
+			GetComponent<Rigidbody>().AddForce(coll.relativeVelocity.normalized*force);
 		}
 	}
 }

@@ -81,6 +81,7 @@ public class MenuManager : MonoBehaviour
 	
 	public void HidePanel(RectTransform panelRect)
 	{
+		panelRect.anchoredPosition = new Vector2(0, 10000);
 	}
 	
 	public void LoadLevel(int levelID)

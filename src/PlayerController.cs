@@ -46,8 +46,9 @@ public class PlayerController : MonoBehaviour
 		isActive = true;
 		wc = GetComponent<WeaponController>();
 		StartCoroutine("UpdateWGUIALL");
-		money = PlayerPrefs.HasKey("money") ? PlayerPrefs.GetInt("money") : 300;
+		money = PlayerPrefs.HasKey("Score") ? PlayerPrefs.GetInt("Score") : 300;
 		UpdateScore();
+		UpdMissionGUI();
 	}
 	
 	public void UpdMissionGUI ()
@@ -222,11 +223,11 @@ public class PlayerController : MonoBehaviour
 	
 	public void StopAll ()
 	{
-	    
+		foreach (Player bot in FindObjectsOfType<Player>()) if (bot.isBot) bot.SetActive (false);
 	}
 	
 	public void StartAll ()
 	{
-	   
+		foreach (Player bot in FindObjectsOfType<Player>()) if (bot.isBot) bot.SetActive (true);
 	}
 }

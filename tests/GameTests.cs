@@ -75,6 +75,24 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void BossCrawlsWalksOrRunsByHealth () {
+		BotController boss = Bot(10, true);
+		Frames(1);
+		Player body = boss.GetComponent<Player>();
+		NavMeshAgent agent = boss.GetComponent<NavMeshAgent>();
+		body.health = 50;
+		Frames(1);
+		Assert.Equal("death", boss.animator.clip);
+		Assert.Equal(0, agent.speed);
+		foreach(var (health, gait, speed) in new[] { (50, "crawl", 0.5f), (100, "walk", 1f), (499, "walk", 1f), (500, "run", 2.5f) }) {
+			body.health = health;
+			Frames(1);
+			Assert.Equal(gait, boss.animator.clip);
+			Assert.Equal(speed, agent.speed);
+		}
+	}
+
+	[Fact]
 	public void DeadBotsPayOnceAndLeaveARagdoll () {
 		BotController bot = Bot(10), boss = Bot(12, true);
 		gc.isbos = true;
@@ -124,9 +142,11 @@ public class GameTests {
 
 	[Fact]
 	public void PlayerDeathStopsTheGameOnTheLoseScreen () {
+		BotController bot = Bot(10);
 		Frames(1);
 		pc.player.health = 0;
 		Frames(1);
+		Assert.False(bot.isActive);
 		Assert.True(GameObject.Find("sndDie").GetComponent<AudioSource>().isPlaying);
 		Assert.True(gc.ScreenLose.activeSelf);
 		Assert.False(gc.joystick.activeSelf);
@@ -168,10 +188,35 @@ public class GameTests {
 		Assert.Equal("25/75", pc.weapontxt.text);
 		Assert.Equal(pc.weaponImass[1], pc.weaponimage.sprite);
 		Assert.Equal("Time: 0:09", pc.Time1.text);
+		Assert.True(pc.Time1.enabled);
+		Assert.False(pc.Kills1.enabled);
 		pc.missionFlag_Kills = true;
 		pc.missionFlag_KillsNeed = 5;
 		Frames(10);
 		Assert.Equal("Kills: 0/5", pc.Kills1.text);
+	}
+
+	[Fact]
+	public void LevelStartsWithTheMoneySavedAtTheLastWin () {
+		PlayerPrefs.SetInt("Score", 450);
+		Application.LoadLevel("game");
+		Frames(1);
+		Assert.Equal(450, Object.FindObjectOfType<PlayerController>().money);
+	}
+
+	[Fact]
+	public void BotsStopAndStartAgain () {
+		BotController bot = Bot(10);
+		Frames(1);
+		pc.StopAll();
+		Vector3 at = bot.transform.position;
+		Frames(10);
+		Assert.False(bot.isActive);
+		Assert.Equal(at, bot.transform.position);
+		pc.StartAll();
+		Frames(10);
+		Assert.True(bot.isActive);
+		Assert.NotEqual(at, bot.transform.position);
 	}
 
 	[Fact]
@@ -205,5 +250,14 @@ public class GameTests {
 		Assert.True(Vector3.Distance(panned + cam.TransformDirection(new Vector3(0, -2 * 200 * (5 - 2.5f) / 480, 0)), cam.position) < 1e-4);
 		Fingers(new Vector2(400, 140), new Vector2(400, 340));
 		Assert.Equal(270, cam.localRotation.eulerAngles.z, 2);
+	}
+
+	[Fact]
+	public void FastHitsPushBreakableProps () {
+		GameObject crate = GameObject.Find("Crate");
+		crate.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0.5f, 0, 0) });
+		Assert.Equal(Vector3.zero, crate.GetComponent<Rigidbody>().velocity);
+		crate.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, 0, 3) });
+		Assert.Equal(new Vector3(0, 0, 5), crate.GetComponent<Rigidbody>().velocity);
 	}
 }

@@ -32,6 +32,18 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void MenuOpensOnTheMainMenuOrOnceOnTheLevelList () {
+		MenuManager menu = Open();
+		Assert.Equal(Vector2.zero, menu.MainMenu.anchoredPosition);
+		Assert.NotEqual(Vector2.zero, menu.LevelMenu.anchoredPosition);
+		PlayerPrefs.SetInt("param_level", 1);
+		menu = Open();
+		Assert.Equal(Vector2.zero, menu.LevelMenu.anchoredPosition);
+		Assert.NotEqual(Vector2.zero, menu.MainMenu.anchoredPosition);
+		Assert.Equal(0, PlayerPrefs.GetInt("param_level"));
+	}
+
+	[Fact]
 	public void LevelButtonsShowStarsOrLocks () {
 		PlayerPrefs.SetInt("LevelEnded", 1);
 		PlayerPrefs.SetInt("lvl1", 2);
