@@ -47,6 +47,8 @@ public static class Scenes {
 		menu.textLoading=Label("Loading").gameObject;
 		menu.textLoading.GetComponent<Text>().enabled=false;
 		menu.playerInfo.LevelMax=5;
+		// The money of a new player, saved with the level chosen.
+		menu.playerInfo.Score=300;
 	}
 
 	public static void Game () {

@@ -198,10 +198,16 @@ public class GameTests {
 
 	[Fact]
 	public void LevelStartsWithTheMoneySavedAtTheLastWin () {
-		PlayerPrefs.SetInt("Score", 450);
-		Application.LoadLevel("game");
-		Frames(1);
-		Assert.Equal(450, Object.FindObjectOfType<PlayerController>().money);
+		foreach(int money in new[] { 300, 450 }) {
+			Application.LoadLevel("menu");
+			Engine.Frame();
+			Object.FindObjectOfType<MenuManager>().LoadLevel(1);
+			Frames(1);
+			pc = Object.FindObjectOfType<PlayerController>();
+			Assert.Equal(money, pc.money);
+			pc.money = 450;
+			pc.Win();
+		}
 	}
 
 	[Fact]
