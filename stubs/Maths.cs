@@ -44,7 +44,6 @@ namespace UnityEngine {
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.N+b.N); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.N-b.N); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3(a.N*d); }
-		public override string ToString () { return "("+x.ToString("F1")+", "+y.ToString("F1")+", "+z.ToString("F1")+")"; }
 	}
 
 	public struct Quaternion {
