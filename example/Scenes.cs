@@ -126,7 +126,9 @@ public static class Scenes {
 		bc.meshObj=bot.AddComponent<SkinnedMeshRenderer>();
 		bc.Shaders=new[] { new Material { name="skin0" }, new Material { name="skin1" } };
 		bc.sndDeath=new[] { Sound("death0"), Sound("death1") };
+		// The ragdoll is saved inactive; a bot's death activates its copy.
 		bc.BotRagDoll=(GameObject)Resources.Load("ragdoll");
+		bc.BotRagDoll.SetActive(false);
 		bc.BotRagDoll.AddComponent<MaterialChanger>();
 		Make("mesh", bc.BotRagDoll).AddComponent<SkinnedMeshRenderer>();
 

@@ -69,7 +69,7 @@ public class BotController : MonoBehaviour {
 	
 			// Wandering
 			if(state==0) {
-				walkFun=UnityEngine.Random.Range(0,2);
+				walkFun=UnityEngine.Random.Range(1,3);
 				if(!isBos) {
 					// One chance in 1000 per frame; the boss branch uses one in 300.
 					if(UnityEngine.Random.Range(0,1000)==1) {
@@ -254,7 +254,7 @@ public class BotController : MonoBehaviour {
 			ragdoll.GetComponent<MaterialChanger>().ChandeMaterial(meshObj.material);
 		}
 		gameObject.SetActive(false);
-		BotRagDoll.SetActive(true);
+		ragdoll.SetActive(true);
 	}
 	
 	/// <summary>

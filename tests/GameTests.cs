@@ -62,7 +62,12 @@ public class GameTests {
 	[Fact]
 	public void BotsHuntThePlayerAndAttackersFarAwayAreRemoved () {
 		BotController a = Bot(4), b = Bot(-4);
-		Frames(30);
+		var walks = new System.Collections.Generic.HashSet<string>();
+		for(int i = 0; i < 30; i++) {
+			Frames(1);
+			walks.Add(a.anim.clip);
+		}
+		Assert.Equal(new[] { "walk1", "walk2" }, walks.OrderBy(w => w));
 		Assert.InRange(a.transform.position.z, 2, 3.9f);
 		Frames(90);
 		Assert.Equal(1, a.state);
@@ -104,6 +109,7 @@ public class GameTests {
 		Assert.Equal("$ 315", pc.score1.text);
 		Assert.Equal(bot.meshObj.material, Object.FindObjectOfType<MaterialChanger>().GetComponentInChildren<SkinnedMeshRenderer>().material);
 		Assert.DoesNotContain(bot, Object.FindObjectsOfType<BotController>());
+		Assert.False(bot.BotRagDoll.activeSelf);
 		boss.GetComponent<Player>().health = 0;
 		Frames(1);
 		Assert.Equal(11, pc.mission_Kills);
