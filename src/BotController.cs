@@ -251,7 +251,7 @@ public class BotController : MonoBehaviour {
 		}
 		GameObject ragdoll=(GameObject)Instantiate(BotRagDoll,transform.position,Quaternion.Euler(new Vector3(UnityEngine.Random.Range(-5f,5f),180,UnityEngine.Random.Range(-5f,5f))));
 		if(!isBos){
-			ragdoll.GetComponent<MaterialChanger>().ChandeMaterial(meshObj.material);
+			ragdoll.GetComponent<MaterialChanger>().ChangeMaterial(meshObj.material);
 		}
 		gameObject.SetActive(false);
 		ragdoll.SetActive(true);
