@@ -62,24 +62,24 @@ public class BotController : MonoBehaviour {
 	private int walkRandomNumber;
 	private int attackRandomNumber;
 	
-	private int walkFun;
+	private int walkAnimNumber;
 	// Update is called once per frame
 	void Update () {
 		if(isActive) {
 	
 			// Wandering
 			if(state==0) {
-				walkFun=UnityEngine.Random.Range(1,3);
+				walkAnimNumber=UnityEngine.Random.Range(1,3);
 				if(!isBos) {
 					// One chance in 1000 per frame; the boss branch uses one in 300.
 					if(UnityEngine.Random.Range(0,1000)==1) {
 						UnityEngine.Object.Instantiate(Resources.Load("walking"),transform.position,Quaternion.Euler(Vector3.zero));
 					}
 					
-					if(walkFun==1){
+					if(walkAnimNumber==1){
 						anim.Play("walk1");
 					}
-					if(walkFun==2){
+					if(walkAnimNumber==2){
 						anim.Play("walk2");
 
 					}

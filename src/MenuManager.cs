@@ -61,9 +61,9 @@ public class MenuManager : MonoBehaviour
 		if( PlayerPrefs.HasKey("GAMEMODE" ) ) playerInfo.GAMEMODE = PlayerPrefs.GetInt("GAMEMODE");
 	}
 	
-	public void SetGameMode(int a)
+	public void SetGameMode(int mode)
 	{
-		playerInfo.GAMEMODE = a;
+		playerInfo.GAMEMODE = mode;
 	}
 	
 	void SavePlayerData()
