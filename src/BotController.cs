@@ -24,8 +24,7 @@ public class BotController : MonoBehaviour {
 	void Start () {
 		if(Shaders.Length>0) {
 			// This runs only with a non-empty array, since Range(0,0) has no valid index.
-			int num=UnityEngine.Random.Range(0,Shaders.Length);
-			meshObj.material=Shaders[num];
+			meshObj.material=Shaders[UnityEngine.Random.Range(0,Shaders.Length)];
 		} 
 		// Death and the far-distance removal each undo this increment.
 		GameObject.Find("GameController").GetComponent<GameController>().botNum++;
@@ -124,10 +123,7 @@ public class BotController : MonoBehaviour {
 					transform.LookAt(player.position);
 					
 					// Keeping only yaw stops the bot tilting toward a player above or below it.
-					Quaternion r=transform.rotation;
-					float angY=r.eulerAngles.y;
-					Quaternion head=Quaternion.Euler(new Vector3(0,angY,0));
-					transform.rotation=head;
+					transform.rotation=Quaternion.Euler(new Vector3(0,transform.rotation.eulerAngles.y,0));
 
 					RaycastHit hit;
 					Ray ray=new  Ray(transform.position,transform.forward);
@@ -161,10 +157,7 @@ public class BotController : MonoBehaviour {
 					
 					transform.LookAt(player.position);
 					
-					Quaternion r=transform.rotation;
-					float angY=r.eulerAngles.y;
-					Quaternion head=Quaternion.Euler(new Vector3(0,angY,0));
-					transform.rotation=head;
+					transform.rotation=Quaternion.Euler(new Vector3(0,transform.rotation.eulerAngles.y,0));
 					
 					if(UnityEngine.Random.Range(0, 5) == 1 ){
 					}
